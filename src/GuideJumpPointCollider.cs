@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+
+public class GuideJumpPointCollider : MonoBehaviour
+{
+    public GuideJumpPointCollider()
+    {
+    }
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+    void OnTriggerEnter(Collider collision)
+    {
+        if (base.gameObject.transform.parent == null)
+        {
+            return;
+        }
+        if (collision.gameObject.tag.CompareTo("Player") == 0)
+        {
+            CubeController controller = collision.gameObject.GetComponent<CubeController>();
+            controller.PlayerJump();
+        }
+    }
+}
