@@ -66,6 +66,7 @@ public class MainUIMediator
     {
         if (state)
         {
+            _view.playerJumpController.PlayerJump();
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Static entry points that forward ad requests to the Android side by method name. Each string
 /// must match a Java method of that name.
 /// </summary>
-public abstract class MiAdsPlugin : AndroidBehaviour<MiAdsPlugin>
+public class MiAdsPlugin : AndroidBehaviour<MiAdsPlugin>
 {
     protected MiAdsPlugin() { }
     

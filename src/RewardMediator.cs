@@ -35,6 +35,7 @@ public class RewardMediator
         UIEventListener.Get(_view.playVideoPanelButton).onClick = OnPlayVideo;
         UIEventListener.Get(_view.getRolerButton).onClick = OnOpenShop;
         UIEventListener.Get(_view.claimGiftPlant).onClick = ClaimTimeGift;
+        UIEventListener.Get(_view.closeButton).onClick = OnReturn;
         UpdateStringText();
     }
 

@@ -217,6 +217,7 @@ public class SettingMediator
         playClickSound();
         if (AndroidInAppPurchaseManager.Instance.Inventory.IsProductPurchased("com.zenlalor.whatjump.noads"))
         {
+            Main.instance.isNoAds = true;
         }
     }
 

@@ -39,6 +39,8 @@ public class ShopMediator
         
         Main.instance.roleModels.Sort((x, y) =>
         {
+            if (y.id == 8866)
+                return x.id == 8866 ? 0 : 1;
             if(x.id == 8866)
                 return -1;
             else

@@ -1,0 +1,59 @@
+using Heyzap;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void FirstStartShowsStartViewAndSavesDefaults()
+    {
+        StartGame();
+        Do("wait 1");
+        Assert.True(Active("startView/startButton"));
+        Assert.True(Active("scenes/MORNING"));
+        Assert.True(HZBannerAd.shown);
+        Assert.Equal("0", Text("mainUIView/goldCountLabel"));
+        Assert.StartsWith("8866,0|14,1|2,0", PlayerPrefs.GetString("rolesUnlockInfo3"));
+        Assert.Equal(14, PlayerPrefs.GetInt("currentSelectRoleId"));
+        Assert.Equal(1, PlayerPrefs.GetInt("isGuide3"));
+        Assert.Equal(1, PlayerPrefs.GetInt("startTimes"));
+    }
+
+    [Fact]
+    public void LaunchCounterStopsAtFour()
+    {
+        for (int i = 1; i <= 6; i++)
+        {
+            StartGame();
+            Assert.Equal(System.Math.Min(i, 4), PlayerPrefs.GetInt("startTimes"));
+        }
+    }
+
+    [Fact]
+    public void UnlockStringReadsBackIgnoringUnknownIdsAndKeepsRole14()
+    {
+        StartGame("rolesUnlockInfo3=14,0|2,1|999,1||6,0");
+        Assert.True(main.GetRoleInfoById(2).isUnlock);
+        Assert.Null(main.GetRoleInfoById(999));
+        string info = main.WrightRoleUnlockInfo();
+        foreach (string unit in new[] { "|14,1|", "|2,1|", "|6,0|" })
+            Assert.Contains(unit, info);
+        StartGame();
+        Assert.True(main.GetRoleInfoById(2).isUnlock);
+        Assert.True(main.GetRoleInfoById(14).isUnlock);
+    }
+
+    [Fact]
+    public void TableParsingKeepsShortRowsRepeatedKeysAndMissingKeys()
+    {
+        StartGame();
+        Engine.Register("tabel/13languages", new TextAsset("KEY\tEN\tDE\r\nyes\tYes\tJa\r\nshort\tShort\r\nyes\tYes2\tJa2\r\n"));
+        StringUtil.InitStringData();
+        StringUtil.SetLanguege(SystemLanguage.German);
+        Assert.Equal("Ja2", StringUtil.GetText("yes"));
+        Assert.Equal("short", StringUtil.GetText("short"));
+        Assert.Equal("missing", StringUtil.GetText("missing"));
+        StringUtil.SetLanguege(SystemLanguage.Greek);
+        Assert.Equal("Short", StringUtil.GetText("short"));
+    }
+}
