@@ -1,6 +1,5 @@
 // The host plays the engine's part: it builds the scene that Unity's editor would hold for the
 // game's scripts (objects, components, field links, prefabs), then lets the engine stand-in run it.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -94,6 +93,10 @@ public static class Scene
         tile.AddComponent<TileVo>();
         tile.AddComponent<BoxCollider>();
         tile.layer = LayerMask.NameToLayer("tiles");
+        var ev = main.editLevelView;   // the drag scrolls the grid on plantObject
+        Nest(ev.levelListPanel, ev.levelListTable.gameObject, ev.addButton, ev.deleteButton, ev.sortButton);
+        Nest(ev.levelEditPanel, ev.returnListButton, ev.deleteTileButton, ev.tileBox1, ev.tileBox2, ev.tileBox3, ev.tileBomBox, ev.tileJumpPont, ev.tileSnag, ev.tileSpring, ev.tileCoin);
+        Nest(ev.plantObject, ev.levelTileContainer);
         var lp = main.mainUIView.levelProgress;
         lp.progressSlider.backgroundWidget = Child(lp.progressSlider.gameObject, "background").AddComponent<UISprite>();
         lp.progressSlider.backgroundWidget.width = 400;
@@ -133,8 +136,7 @@ public static class Scene
         fps.AddComponent<FPSManage>().m_FPS = Child(fps, "m_FPS").AddComponent<UILabel>();
         Child(root, "example").AddComponent<Example>();
         Child(root, "winMod").AddComponent<winMod>();
-        try { Child(root, "miAdsPlugin").AddComponent(typeof(MiAdsPlugin)); }
-        catch (Exception e) { Engine.Log("host: no MiAdsPlugin (" + e.Message + ")"); }
+        Child(root, "miAdsPlugin").AddComponent<MiAdsPlugin>();
 
         root.SetActive(true);
         return main;
