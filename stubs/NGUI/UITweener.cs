@@ -15,7 +15,6 @@ public abstract class UITweener : MonoBehaviour
     float _factor, _wait, _dir = 1f;
     bool _started;
 
-    public float tweenFactor { get { return _factor; } }
 
     protected abstract void OnUpdate(float factor);
 
@@ -59,21 +58,6 @@ public abstract class UITweener : MonoBehaviour
     {
         if (callback != null) onFinished.Add(new EventDelegate(callback));
     }
-
-    public void SetOnFinished(EventDelegate.Callback callback)
-    {
-        onFinished.Clear();
-        AddOnFinished(callback);
-    }
-
-    public void ResetToBeginning()
-    {
-        _started = false;
-        _factor = _dir > 0f ? 0f : 1f;
-        Sample(_factor);
-    }
-
-    public void PlayForward() { _dir = 1f; enabled = true; }
 
     // As NGUI's: reuses the object's tween of that type or adds one; restarts it from the start with no callbacks.
     public static T Begin<T>(GameObject go, float duration) where T : UITweener

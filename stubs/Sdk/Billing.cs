@@ -28,13 +28,11 @@ public class IOSStoreKitResult
 
 public class IOSStoreKitRestoreResult
 {
-    public bool IsSucceeded;
     public IOSStoreKitError Error = new IOSStoreKitError();
 }
 
 public class IOSStoreKitVerificationResponse
 {
-    public int status;
     public string originalJSON = "";
     public string productIdentifier = "";
 }
@@ -75,7 +73,6 @@ public class IOSInAppPurchaseManager
 public class BillingResult
 {
     public bool IsSuccess;
-    public bool IsFailure { get { return !IsSuccess; } }
     public string Sku = "";
     public string Message = "";
 }

@@ -16,7 +16,6 @@ namespace Umeng
 
         public static void StartLevel(string level) { Engine.Log("Umeng: start level " + level); }
         public static void FinishLevel(string level) { Engine.Log("Umeng: finish level " + level); }
-        public static void FailLevel(string level) { Engine.Log("Umeng: fail level " + level); }
         public static void Pay(double cash, PaySource source, double coin) { Engine.Log("Umeng: pay " + cash + " via " + source + " for " + coin + " coins"); }
         public static void Pay(double cash, PaySource source, string item, int amount, double price) { Engine.Log("Umeng: pay " + cash + " via " + source + " for " + amount + " x " + item + " at " + price); }
         public static void Buy(string item, int amount, double price) { Engine.Log("Umeng: buy " + amount + " x " + item + " at " + price); }

@@ -8,7 +8,6 @@ namespace UnityEngine
         internal string state;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) => name == state;
     }
 
     // Plays the clip the host gave it: time runs while enabled, each passed event goes to the object's components.

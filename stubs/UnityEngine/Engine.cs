@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
-        internal static double time, realTime;
+        internal static double time;
         internal static int frame;
         static long seq;
         const double Eps = 1e-4;
@@ -53,7 +53,7 @@ namespace UnityEngine
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); invokes.Clear(); coroutines.Clear(); doomed.Clear(); registered.Clear();
             Resources.cache.Clear();
-            time = realTime = 0; frame = 0; Time.timeScale = 1;
+            time = 0; frame = 0; Time.timeScale = 1;
             Input.Reset(); GUI.pressed.Clear(); GuiDrawn.Clear();
             Physics.gravity = new Vector3(0, -9.81f, 0);
         }
@@ -64,7 +64,6 @@ namespace UnityEngine
         {
             frame++;
             time += FrameTime * Time.timeScale;
-            realTime += FrameTime;
             Input.BeginFrame();
             try
             {

@@ -13,7 +13,6 @@ namespace UnityEngine
         public const float fixedDeltaTime = 0.02f;
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static float realtimeSinceStartup => (float)Engine.realTime;
     }
 
     public static class Screen
@@ -32,7 +31,6 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
         public static bool GetMouseButtonDown(int button) => button == 0 && clicked != null;
-        public static bool GetMouseButton(int button) => button == 0 && clicked != null;
         internal static void BeginFrame()
         {
             clicked = pendingClick; pendingClick = null;

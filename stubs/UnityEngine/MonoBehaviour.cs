@@ -14,8 +14,6 @@ namespace UnityEngine
         public bool IsInvoking() => Engine.invokes.Exists(i => ReferenceEquals(i.mb, this));
         public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.mb, this) && i.name == methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true; }
         public static void print(object message) => Engine.Log(message == null ? "Null" : message.ToString());
     }
 

@@ -136,6 +136,5 @@ namespace UnityEngine
                 else Engine.Call(this, "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => en && go != null && go.activeInHierarchy;
     }
 }

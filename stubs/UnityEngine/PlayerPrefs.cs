@@ -51,13 +51,10 @@ namespace UnityEngine
             System.IO.File.WriteAllLines(File, lines, new UTF8Encoding(false));
         }
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(Inv));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", Inv));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key, int defaultValue = 0) { var s = Get(key, 'i'); return s == null ? defaultValue : int.Parse(s, Inv); }
-        public static float GetFloat(string key, float defaultValue = 0) { var s = Get(key, 'f'); return s == null ? defaultValue : float.Parse(s, Inv); }
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         // For the host: every key, and a key's value as text (null if absent).
         public static List<string> Keys() => new List<string>(Data.Keys);
