@@ -147,11 +147,9 @@ public static class Scene
     {
         player.tag = "Player";
         player.transform.position = new Vector3(0, 1, 0);
-        var rb = player.AddComponent<Rigidbody>();
+        player.AddComponent<Rigidbody>();
         player.AddComponent<BoxCollider>();
-        var cube = player.AddComponent<CubeController>();
-        cube.playerRigidbody = rb;
-        Wire(cube);
+        Wire(player.AddComponent<CubeController>());
     }
 
     // Enemies start at a spawn point and move along its local -x toward the player.

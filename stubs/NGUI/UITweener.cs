@@ -4,17 +4,16 @@ using UnityEngine;
 
 // Runs in Update on game time: waits `delay`, then moves its factor 0..1 over `duration` and applies the value.
 // Style.Once ends at 1: applies the end value, disables itself and calls the finished callbacks once.
+// Style.PingPong (as the scene sets on the setting button's blink) goes back and forth until disabled.
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-    public static UITweener current;
+    public enum Style { Once, PingPong }
     public Style style = Style.Once;
     public float delay = 0f;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     float _factor, _wait, _dir = 1f;
     bool _started;
-
 
     protected abstract void OnUpdate(float factor);
 
@@ -32,26 +31,17 @@ public abstract class UITweener : MonoBehaviour
             _wait = 0f;
         }
         _factor += duration > 0f ? _dir * dt / duration : _dir;
-        if (style == Style.Once)
-        {
-            if (_factor >= 0.9999f || _factor <= 0f && _dir < 0f)
-            {
-                _factor = Mathf.Clamp01(_factor);
-                Sample(_factor);
-                enabled = false;
-                current = this;
-                EventDelegate.Execute(onFinished);
-                current = null;
-                return;
-            }
-        }
-        else if (style == Style.Loop) { if (_factor > 1f) _factor -= Mathf.Floor(_factor); }
-        else if (_factor > 1f || _factor < 0f)
+        if (style == Style.PingPong && (_factor > 1f || _factor < 0f))
         {
             _factor = _factor > 1f ? 2f - _factor : -_factor;
             _dir = -_dir;
         }
         Sample(_factor);
+        if (style == Style.Once && _factor >= 0.9999f)
+        {
+            enabled = false;
+            EventDelegate.Execute(onFinished);
+        }
     }
 
     public void AddOnFinished(EventDelegate.Callback callback)
@@ -72,6 +62,13 @@ public abstract class UITweener : MonoBehaviour
         comp.style = Style.Once;
         comp.onFinished.Clear();
         comp.enabled = true;
+        return comp;
+    }
+
+    // A tween of no duration lands on its end value at once.
+    protected static T Ready<T>(T comp) where T : UITweener
+    {
+        if (comp.duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
         return comp;
     }
 }
@@ -106,8 +103,7 @@ public class TweenAlpha : UITweener
         TweenAlpha comp = Begin<TweenAlpha>(go, duration);
         comp.from = comp.value;
         comp.to = alpha;
-        if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
-        return comp;
+        return Ready(comp);
     }
 }
 
@@ -123,8 +119,7 @@ public class TweenScale : UITweener
         TweenScale comp = Begin<TweenScale>(go, duration);
         comp.from = comp.value;
         comp.to = scale;
-        if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
-        return comp;
+        return Ready(comp);
     }
 }
 
@@ -149,8 +144,7 @@ public class TweenPosition : UITweener
         comp.worldSpace = worldSpace;
         comp.from = comp.value;
         comp.to = pos;
-        if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
-        return comp;
+        return Ready(comp);
     }
 }
 
@@ -173,7 +167,6 @@ public class TweenRotation : UITweener
         TweenRotation comp = Begin<TweenRotation>(go, duration);
         comp.from = Angles(comp.value);
         comp.to = Angles(rot);
-        if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
-        return comp;
+        return Ready(comp);
     }
 }

@@ -150,11 +150,7 @@ namespace UnityEngine
         {
             if (c.destroyed) return;
             if (!c.awoken) { c.awoken = true; if (c is MonoBehaviour) Call(c, "Awake"); }
-            if (!c.destroyed && (!(c is Behaviour b) || b.enabled) && c.go.activeInHierarchy)
-            {
-                c.OnEnabled();
-                if (c is MonoBehaviour) Call(c, "OnEnable");
-            }
+            if (!c.destroyed && (!(c is Behaviour b) || b.enabled) && c.go.activeInHierarchy) c.OnEnabled();
         }
         internal static void ActiveChanged(GameObject g, bool was)
         {
@@ -171,12 +167,7 @@ namespace UnityEngine
         static void Deactivate(GameObject g, bool wasActive)
         {
             if (!wasActive) return;
-            foreach (var c in g.comps.ToArray())
-                if (c is Behaviour b && !c.destroyed && c.awoken && b.enabled)
-                {
-                    if (c is MonoBehaviour) Call(c, "OnDisable");
-                    StopCoroutines(c);
-                }
+            foreach (var c in g.comps) StopCoroutines(c);
             foreach (var t in g.transform.children.ToArray()) Deactivate(t.gameObject, t.gameObject.self);
         }
         static void StopCoroutines(Component c) { foreach (var co in coroutines) if (ReferenceEquals(co.owner, c)) co.done = true; }
@@ -197,8 +188,6 @@ namespace UnityEngine
             else if (o is Transform) Log("Error: can't destroy Transform component of " + o.name);
             else if (o is Component c)
             {
-                if (c is Behaviour b && b.enabled && c.awoken && c.go.activeInHierarchy && c is MonoBehaviour) Call(c, "OnDisable");
-                if (c.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
                 Forget(c);
                 c.go.comps.Remove(c);
             }
@@ -206,7 +195,6 @@ namespace UnityEngine
         }
         static void Kill(GameObject g)
         {
-            foreach (var c in g.comps.ToArray()) if (c.awoken && c is MonoBehaviour && !c.destroyed) Call(c, "OnDestroy");
             foreach (var c in g.comps) Forget(c);
             foreach (var t in g.transform.children.ToArray()) Kill(t.gameObject);
             g.destroyed = true;

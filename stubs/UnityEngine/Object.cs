@@ -132,8 +132,7 @@ namespace UnityEngine
                 if (en == value) return;
                 en = value;
                 if (destroyed || go == null || !awoken || !go.activeInHierarchy) return;
-                if (value) { OnEnabled(); Engine.Call(this, "OnEnable"); }
-                else Engine.Call(this, "OnDisable");
+                if (value) OnEnabled();
             }
         }
     }
