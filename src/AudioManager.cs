@@ -54,10 +54,14 @@ public class AudioManager : MonoBehaviour {
     public void PlayBackgroundEffect() {
         _isPlayBackground = true;
         Main.instance.backgroundMusicEffect.Play();
+        Main.instance.startMediator.isPlayingMusic = true;
+        Main.instance.startView.backgroundMusic.Play();
     }
 
     public void StopBackgroundEffect() {
         _isPlayBackground = false;
         Main.instance.backgroundMusicEffect.Stop();
+        Main.instance.startMediator.isPlayingMusic = false;
+        Main.instance.startView.backgroundMusic.Stop();
     }
 }

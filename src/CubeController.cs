@@ -94,8 +94,12 @@ public class CubeController : MonoBehaviour
             return;
 
         // A box or spike of an enemy ends the run; anything else is ground to land on.
-        if (EnemyOf(collision.transform) != null)
+        Enemy enemy = EnemyOf(collision.transform);
+        if (enemy != null)
+        {
+            enemy.HealthOver();
             RoleOver();
+        }
         else
             _jumpCount = 0;
     }

@@ -72,6 +72,7 @@ public class RunTests : GameTest
         StartRun();
         log.Clear();
         Do("touch player enemyFactory/101/box1(Clone)", "touch player enemyFactory/101/box1(Clone)", "tap mainUIView/clickCollider");
+        Assert.NotEqual(Vector3.zero, Find("enemyFactory/101/box1(Clone)").GetComponent<Rigidbody>().velocity);
         Assert.Single(log, l => l.Contains("play once hit"));
         Assert.Single(log, l => l.Contains("gameOver"));
         Assert.DoesNotContain(log, l => l.Contains("play once down"));

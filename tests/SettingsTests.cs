@@ -24,10 +24,12 @@ public class SettingsTests : GameTest
         Open();
         Do("tap " + S + "musicButton");
         Assert.False(main.backgroundMusicEffect.isPlaying);
+        Assert.False(main.startView.backgroundMusic.isPlaying);
         Assert.True(Logged("sound: stop normalBg"));
         Assert.Equal("音乐关", Sprite(S + "musicButton"));
         Do("tap " + S + "musicButton");
         Assert.True(main.backgroundMusicEffect.isPlaying);
+        Assert.True(main.startView.backgroundMusic.isPlaying);
         Assert.Equal("音乐开", Sprite(S + "musicButton"));
     }
 
