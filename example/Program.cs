@@ -86,8 +86,8 @@ public static class Commands
                     Engine.Frame();
                     break;
                 case "touch":
-                    var a = Get(p, 1);
-                    var b = a == null ? null : Get(p, 2);
+                    var a = Active(p, 1);
+                    var b = a == null ? null : Active(p, 2);
                     if (b != null) Engine.Touch(a, b);
                     break;
                 case "send": Send(p); break;
@@ -218,6 +218,8 @@ public static class Commands
         string tn = p[1].Substring(0, k), mn = p[1].Substring(k + 1);
         var type = FindType(tn);
         if (type == null) { Say("no type " + tn); return; }
+        // Only a paid store answer may reach the grant.
+        if (type == typeof(IOSPaymentManager) && mn == "BuyProducts") { Say("refused: only a paid store answer grants a product"); return; }
         var args = p.Skip(2).ToArray();
         var prop = type.GetProperty(mn, BindingFlags.Public | BindingFlags.Static);
         if (prop != null && args.Length == 0) { Say(Show(prop.GetValue(null))); return; }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 // Plays the sound effects and the scene's background effect; clips come from Resources "sounds/NAME".
 public class AudioManager : MonoBehaviour {
@@ -10,7 +9,6 @@ public class AudioManager : MonoBehaviour {
 
     private bool _isPlayBackground = true;
     private AudioSource _source;
-    private Dictionary<string, AudioClip> _clips = new Dictionary<string, AudioClip>();
 
     void Awake() {
         instance = this;
@@ -20,12 +18,7 @@ public class AudioManager : MonoBehaviour {
     }
 
     private AudioClip GetClip(string name) {
-        AudioClip clip;
-        if (!_clips.TryGetValue(name, out clip) || clip == null) {
-            clip = Resources.Load("sounds/" + name) as AudioClip;
-            _clips[name] = clip;
-        }
-        return clip;
+        return Resources.Load("sounds/" + name) as AudioClip;
     }
 
     public void Play(string name, float volume) {

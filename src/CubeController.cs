@@ -183,8 +183,6 @@ public class CubeController : MonoBehaviour
                 Main.instance.mainUIMediator.ShowGainGiftGoldTips(giftVo.goldCount);
                 break;
             case GiftVo.GIFT_TYPE.ROLE:
-                if (Main.instance.GetRoleInfoById(giftVo.roleId) == null)
-                    break;
                 Main.instance.UnlockRoleById(giftVo.roleId);
                 Main.instance.shopMediator.SetRoleLockStateById(giftVo.roleId);
                 Main.instance.startMediator.isShowNewRoleTips = true;

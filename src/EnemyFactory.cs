@@ -59,7 +59,6 @@ public class EnemyFactory : MonoBehaviour
     private const float TICK_TIME = 0.05f;
     private const float SEND_INTERVAL = 0.5f;
     private const float GUIDE_TIP_TIME = 1f;
-    private const float RECYCLE_DISTANCE = 60f;
 
     // The tip shown on each guide enemy, then the last one when the guide ends.
     private string[] guideTips = new string[] { "guideTips1", "guideTips2", "guideTips3", "guideTips4" };
@@ -340,14 +339,6 @@ public class EnemyFactory : MonoBehaviour
         if (!_isWorking || _isPause)
             return;
         _time += TICK_TIME;
-
-        // Enemies that went far past the player without meeting the end colliders.
-        foreach (Enemy enemy in EnemyManager.enemys.Values)
-        {
-            if (enemy.isUsing && Vector3.Distance(enemy.transform.position,
-                GetEnemyTargetTransformBy(enemy.enemyVo.createPositionId).position) > RECYCLE_DISTANCE)
-                DestroyEnemy(enemy);
-        }
 
         if (firstEnemyController != null)
         {

@@ -10,6 +10,8 @@ public class GameOverMediator {
 
     public GameOverMediator(GameOverView view) {
         _view = view;
+        UIEventListener.Get(_view.restartButton).onClick = OnRestart;
+        UIEventListener.Get(_view.homeButton).onClick = OnReturnHome;
         UIEventListener.Get(_view.rateButton).onClick = OnRate;
         UpdateStringText();
         Close();
@@ -32,9 +34,6 @@ public class GameOverMediator {
     }
 
     public void ShowButtons() {
-        // Handlers are attached again here; a tap clears its own so it cannot fire twice.
-        UIEventListener.Get(_view.restartButton).onClick = OnRestart;
-        UIEventListener.Get(_view.homeButton).onClick = OnReturnHome;
         _view.restartButton.SetActive(true);
         _view.homeButton.SetActive(true);
     }
@@ -44,7 +43,6 @@ public class GameOverMediator {
     }
 
     private void OnRestart(GameObject go) {
-        UIEventListener.Get(_view.restartButton).onClick = null;
         playClickSound();
         Main.instance.rewardMediator.Close();
         Close();
@@ -52,7 +50,6 @@ public class GameOverMediator {
     }
 
     private void OnReturnHome(GameObject go) {
-        UIEventListener.Get(_view.homeButton).onClick = null;
         playClickSound();
         Close();
         openStartViewCallBack();

@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -62,15 +64,20 @@ public class ComponentTests : GameTest
     [Fact]
     public void WinModHidesTaskbarFillsScreenAndCloseRestoresAndQuits()
     {
-        User32Stub.SetScreen(1000, 800);
-        StartGame();
-        Do("gui 关闭");
-        Assert.True(User32Stub.TaskbarShown);
-        Assert.True(Logged("application: quit"));
-        StartGame();
-        Assert.False(User32Stub.TaskbarShown);
-        Assert.Equal(1, User32Stub.WindowStyle);   // WS_BORDER only: no caption or frame
-        Assert.Equal(new[] { 0, 0, 1000, 800 }, User32Stub.WindowRect);
+        // user32 prints to the process's own output, so the host runs as its own program.
+        var start = new ProcessStartInfo("dotnet", "\"" + typeof(Scene).Assembly.Location + "\" --screen 1000x800 --data \"" + dir + "\"")
+        { RedirectStandardInput = true, RedirectStandardOutput = true, StandardInputEncoding = new UTF8Encoding(false) };
+        using var host = Process.Start(start);
+        host.StandardInput.Write("gui 关闭\nprint main\n");
+        host.StandardInput.Close();
+        var lines = host.StandardOutput.ReadToEnd().Split('\n').ToList();
+        host.WaitForExit();
+        string[] want = { "user32: taskbar hidden", "user32: window style 0x1", "user32: window at 0,0 size 1000x800",
+            "> gui 关闭", "user32: taskbar shown", "application: quit" };
+        var at = want.Select(w => lines.IndexOf(w)).ToArray();
+        Assert.DoesNotContain(-1, at);
+        Assert.Equal(at.OrderBy(i => i), at);
+        Assert.DoesNotContain("> print main", lines);
     }
 
     [Fact]

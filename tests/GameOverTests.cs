@@ -33,6 +33,7 @@ public class GameOverTests : GameTest
         Assert.False(main.playerCube.isRoleOver);
         Assert.False(Active("gameOverView"));
         Assert.Equal("1", Text("mainUIView/playerScore"));
+        Do("wait 1");
         Die();
         Assert.False(Active("rewardView/reviewTips"));
         Assert.True(Active("rewardView/getGoldTips"));

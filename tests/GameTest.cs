@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Heyzap;
 using UnityEngine;
 using Xunit;
@@ -14,7 +15,7 @@ public abstract class GameTest : IDisposable
 {
     protected readonly List<string> log = new List<string>();
     protected Main main;
-    readonly string dir = Path.Combine(Path.GetTempPath(), "jumptest-" + Guid.NewGuid().ToString("N"));
+    protected readonly string dir = Path.Combine(Path.GetTempPath(), "jumptest-" + Guid.NewGuid().ToString("N"));
 
     protected GameTest()
     {
@@ -25,7 +26,8 @@ public abstract class GameTest : IDisposable
         Engine.Log = log.Add;
         IOSInAppPurchaseManager.PaidAnswer = null;
         AndroidInAppPurchaseManager.PaidAnswer = null;
-        AndroidInAppPurchaseManager.Instance.Inventory.Clear();
+        // A fresh Android store, as on a fresh device: its inventory holds nothing.
+        typeof(AndroidInAppPurchaseManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         HZIncentivizedAd.fetched = HZInterstitialAd.fetched = false;
     }
 

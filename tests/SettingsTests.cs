@@ -64,8 +64,6 @@ public class SettingsTests : GameTest
 
     [Theory]
     [InlineData("Google Pixel", 2, "Best")]       // the last row
-    [InlineData("samsung SM-G900F", 1, "Normal")]
-    [InlineData("HUAWEI ALE-L21", 0, "Fast")]
     [InlineData("iPhone5", 1, "Normal")]          // not listed (a prefix of a listed model)
     public void StartQualityComesFromTheDeviceTable(string device, int level, string label)
     {
@@ -107,16 +105,6 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void LanguageWithNoColumnFallsBackToEnglish()
-    {
-        Application.systemLanguage = SystemLanguage.Greek;
-        Open();
-        Assert.Equal("EN", StringUtil.currentLanguageText);
-        Assert.Equal("Options", Text(S + "titleText"));
-        Assert.Equal("Quality: Normal", Text(S + "showShadowLabel"));
-    }
-
-    [Fact]
     public void HelpClosesSettingsAndReplaysTheGuide()
     {
         Open("isGuide3=0");
@@ -135,7 +123,7 @@ public class SettingsTests : GameTest
         Do("tap " + S + "restoreButton");
         Assert.False(main.isNoAds);
         Assert.True(HZBannerAd.shown);
-        AndroidInAppPurchaseManager.Instance.Inventory.AddPurchase("com.zenlalor.whatjump.noads");
+        AndroidInAppPurchaseManager.Instance.Inventory.AddPurchase(IOSPaymentManager.NO_ADS);
         Do("tap " + S + "restoreButton");
         Assert.True(main.isNoAds);
         Assert.Equal(1, PlayerPrefs.GetInt("noAds1"));

@@ -79,13 +79,17 @@ public class ShopTests : GameTest
     public void PlayStartsARunWithTheCentredRole()
     {
         StartGame("goldCount=400");
+        GameObject shown = Find("player/role");
+        Assert.True(shown);
         Do(Shop, "wait 2");
         Browse(102);
         Do("tap shopView/unlockButton", "tap shopView/PlayButton", "wait 2");
         Assert.False(Active("shopView"));
         Assert.True(Active("player"));
         Assert.Equal(102, PlayerPrefs.GetInt("currentSelectRoleId"));
-        Assert.Equal("watermelon", typeof(CubeController).GetField("_roleModelName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main.playerCube));
+        Assert.Equal("watermelon", main.currentSelectRole.modelResoundName);
+        Assert.False(shown);
+        Assert.True(Active("player/role"));
         Assert.True(Logged("start level"));
     }
 
@@ -110,7 +114,7 @@ public class ShopTests : GameTest
         Do("tap goldShopView/purchaseButton1", "tap goldShopView/purchaseButton4");
         IOSPaymentManager.init();
         IOSPaymentManager.buyItem(IOSPaymentManager.GOLDS_600);
-        Assert.True(Logged("purchase com.zenlalor.whatjump.5600 -> failed") && Logged("Transaction failed with error, code: 2"));
+        Assert.True(Logged("purchase " + IOSPaymentManager.GOLDS_5600 + " -> failed") && Logged("Transaction failed with error, code: 2"));
         Assert.Equal(0, main.totalGold);
         Assert.False(main.isNoAds);
         Assert.True(HZBannerAd.shown && Find("shopView/noAdsButton").activeSelf);

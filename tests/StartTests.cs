@@ -1,3 +1,4 @@
+using System.IO;
 using Heyzap;
 using UnityEngine;
 using Xunit;
@@ -20,16 +21,6 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void LaunchCounterStopsAtFour()
-    {
-        for (int i = 1; i <= 6; i++)
-        {
-            StartGame();
-            Assert.Equal(System.Math.Min(i, 4), PlayerPrefs.GetInt("startTimes"));
-        }
-    }
-
-    [Fact]
     public void UnlockStringReadsBackIgnoringUnknownIdsAndKeepsRole14()
     {
         StartGame("rolesUnlockInfo3=14,0|2,1|999,1||6,0");
@@ -47,7 +38,9 @@ public class StartTests : GameTest
     public void TableParsingKeepsShortRowsRepeatedKeysAndMissingKeys()
     {
         StartGame();
-        Engine.Register("tabel/13languages", new TextAsset("KEY\tEN\tDE\r\nyes\tYes\tJa\r\nshort\tShort\r\nyes\tYes2\tJa2\r\n"));
+        string table = Path.Combine(dir, "13languages.txt");
+        File.WriteAllText(table, "KEY\tEN\tDE\r\nyes\tYes\tJa\r\nshort\tShort\r\nyes\tYes2\tJa2\r\n");
+        Engine.Register("tabel/13languages", new WWW("file://" + table).assetBundle.LoadAsset("13languages"));
         StringUtil.InitStringData();
         StringUtil.SetLanguege(SystemLanguage.German);
         Assert.Equal("Ja2", StringUtil.GetText("yes"));

@@ -29,40 +29,24 @@ public class UIButton : MonoBehaviour
     }
 }
 
-// Reposition lays the active children out left to right, top to bottom, `columns` a row (0: one row),
-// each cell sized by the widest/tallest UIWidget of its column/row plus padding on both sides, centred in it.
+// Reposition lays the active children out in one row, left to right, each centred in a cell as wide as
+// its UIWidget, all cells as tall as the tallest.
 public class UITable : MonoBehaviour
 {
-    public int columns = 0;
-    public Vector2 padding = Vector2.zero;
-    public bool hideInactive = true;
-
     public void Reposition()
     {
         List<Transform> cells = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)
+            if (transform.GetChild(i).gameObject.activeSelf) cells.Add(transform.GetChild(i));
+        float x = 0, height = 0;
+        foreach (Transform cell in cells)
+            if (cell.GetComponent<UIWidget>() != null) height = Mathf.Max(height, cell.GetComponent<UIWidget>().height);
+        foreach (Transform cell in cells)
         {
-            Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf) cells.Add(child);
-        }
-        if (cells.Count == 0) return;
-        int cols = columns > 0 ? columns : cells.Count;
-        float[] colW = new float[cols];
-        float[] rowH = new float[(cells.Count + cols - 1) / cols];
-        for (int i = 0; i < cells.Count; i++)
-        {
-            UIWidget w = cells[i].GetComponent<UIWidget>();
-            if (w == null) continue;
-            colW[i % cols] = Mathf.Max(colW[i % cols], w.width);
-            rowH[i / cols] = Mathf.Max(rowH[i / cols], w.height);
-        }
-        for (int i = 0; i < cells.Count; i++)
-        {
-            int c = i % cols, r = i / cols;
-            float x = padding.x + colW[c] / 2f, y = padding.y + rowH[r] / 2f;
-            for (int k = 0; k < c; k++) x += colW[k] + padding.x * 2f;
-            for (int k = 0; k < r; k++) y += rowH[k] + padding.y * 2f;
-            cells[i].localPosition = new Vector3(x, -y, cells[i].localPosition.z);
+            UIWidget w = cell.GetComponent<UIWidget>();
+            float width = w == null ? 0 : w.width;
+            cell.localPosition = new Vector3(x + width / 2f, -height / 2f, cell.localPosition.z);
+            x += width;
         }
     }
 }

@@ -126,23 +126,14 @@ public class TweenScale : UITweener
 public class TweenPosition : UITweener
 {
     public Vector3 from, to;
-    public bool worldSpace = false;
 
-    public Vector3 value
-    {
-        get { return worldSpace ? transform.position : transform.localPosition; }
-        set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-    }
+    protected override void OnUpdate(float factor) { transform.localPosition = Vector3.Lerp(from, to, factor); }
 
-    protected override void OnUpdate(float factor) { value = Vector3.Lerp(from, to, factor); }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin(go, duration, pos, false); }
-
+    // The scripts pass worldSpace false: the tween moves the local position.
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
     {
         TweenPosition comp = Begin<TweenPosition>(go, duration);
-        comp.worldSpace = worldSpace;
-        comp.from = comp.value;
+        comp.from = go.transform.localPosition;
         comp.to = pos;
         return Ready(comp);
     }

@@ -16,7 +16,6 @@ public enum InAppPurchaseState { Purchased, Restored, Deferred, Failed }
 public class IOSStoreKitError
 {
     public int Code;
-    public string Description = "";
 }
 
 public class IOSStoreKitResult
@@ -47,7 +46,6 @@ public class IOSInAppPurchaseManager
     public static IOSInAppPurchaseManager Instance { get { return _instance ?? (_instance = new IOSInAppPurchaseManager()); } }
 
     public readonly List<string> productIds = new List<string>();
-    public bool isStoreLoaded;
 
     public void addProductId(string productId)
     {
@@ -56,7 +54,6 @@ public class IOSInAppPurchaseManager
 
     public void loadStore()
     {
-        isStoreLoaded = true;
         Engine.Log("App Store: store loaded (" + productIds.Count + " products)");
     }
 
@@ -64,7 +61,7 @@ public class IOSInAppPurchaseManager
     {
         IOSStoreKitResult result = new IOSStoreKitResult { ProductIdentifier = productId };
         if (PaidAnswer != null && PaidAnswer(productId)) result.State = InAppPurchaseState.Purchased;
-        else result.Error = new IOSStoreKitError { Code = 2, Description = "Payment not made" };
+        else result.Error = new IOSStoreKitError { Code = 2 };
         Engine.Log("App Store: buy " + productId + " -> " + result.State);
         if (OnTransactionComplete != null) OnTransactionComplete(result);
     }
@@ -82,7 +79,6 @@ public class AndroidInventory
     readonly HashSet<string> _purchased = new HashSet<string>();
     public bool IsProductPurchased(string sku) { return _purchased.Contains(sku); }
     public void AddPurchase(string sku) { _purchased.Add(sku); }
-    public void Clear() { _purchased.Clear(); }
 }
 
 public class AndroidInAppPurchaseManager

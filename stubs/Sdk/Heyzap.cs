@@ -19,7 +19,6 @@ namespace Heyzap
 
         public static void SetDisplayListener(AdDisplayListener listener) { _listener = listener; }
         public static void Fetch() { fetched = true; Engine.Log("Heyzap: incentivized ad fetched"); }
-        public static bool IsAvailable() { return fetched; }
 
         public static void Show()
         {

@@ -11,12 +11,11 @@ namespace Umeng
 
     public class GA : Analytics
     {
-        public enum PaySource { AppStore = 1, Alipay, OnlineBank, Tenpay, ChinaMobile, ChinaUnicom, ChinaTelecom, Paypal, Source9, Source10 }
-        public enum BonusSource { PlayerGift = 1, Source2, Source3, Source4, Source5, Source6, Source7, Source8, Source9, Source10 }
+        public enum PaySource { AppStore = 1, Source9 = 9 }
+        public enum BonusSource { Source2 = 2, Source3, Source4 }
 
         public static void StartLevel(string level) { Engine.Log("Umeng: start level " + level); }
         public static void FinishLevel(string level) { Engine.Log("Umeng: finish level " + level); }
-        public static void Pay(double cash, PaySource source, double coin) { Engine.Log("Umeng: pay " + cash + " via " + source + " for " + coin + " coins"); }
         public static void Pay(double cash, PaySource source, string item, int amount, double price) { Engine.Log("Umeng: pay " + cash + " via " + source + " for " + amount + " x " + item + " at " + price); }
         public static void Buy(string item, int amount, double price) { Engine.Log("Umeng: buy " + amount + " x " + item + " at " + price); }
         public static void Bonus(double coin, BonusSource source) { Engine.Log("Umeng: bonus " + coin + " coins from " + source); }

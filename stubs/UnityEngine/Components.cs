@@ -17,7 +17,6 @@ namespace UnityEngine
         bool fresh = true;
         (float time, string function)[] events = new (float, string)[0];
         string state = "";
-        public float speed = 1;
         public void SetClip(float length, params (float time, string function)[] events)
         {
             this.length = length;
@@ -39,7 +38,7 @@ namespace UnityEngine
             float from = t;
             bool incl = fresh;
             fresh = false;
-            t += dt * speed;
+            t += dt;
             foreach (var e in events)
             {
                 if (!(e.time > from || (incl && e.time == from)) || e.time > t) continue;
@@ -58,14 +57,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
+        public float pitch = 1;
         public bool loop;
         public bool isPlaying { get; private set; }
         void Say(string what, AudioClip c) => Engine.Log("sound: " + what + " " + (c == null ? "(no clip)" : c.name) + " on " + name);
         public void Play() { isPlaying = true; Say("play", clip); }
         public void Stop() { if (isPlaying) Say("stop", clip); isPlaying = false; }
         public void Pause() { if (isPlaying) Say("pause", clip); isPlaying = false; }
-        public void PlayOneShot(AudioClip c) => Say("play once", c);
         public void PlayOneShot(AudioClip c, float volumeScale) => Say("play once", c);
     }
 

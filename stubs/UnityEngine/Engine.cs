@@ -31,6 +31,7 @@ namespace UnityEngine
 
         public static void Touch(GameObject a, GameObject b)
         {
+            if (!a.activeInHierarchy || !b.activeInHierarchy) return;
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
             if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger))
             {
@@ -101,7 +102,7 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out var m)) return m;
             for (var ty = t; ty != null && ty != typeof(MonoBehaviour) && m == null; ty = ty.BaseType)
                 foreach (var mi in ty.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && mi.GetParameters().Length == args && !mi.IsGenericMethodDefinition) { m = mi; break; }
+                    if (mi.Name == name && mi.GetParameters().Length == args && !mi.IsGenericMethodDefinition && !mi.IsSpecialName) { m = mi; break; }
             return methods[key] = m;
         }
         internal static bool Call(Component c, string name, object arg = null, bool hasArg = false)

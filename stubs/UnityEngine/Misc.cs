@@ -121,7 +121,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         internal TextAsset(string name, byte[] bytes) { this.name = name; this.bytes = bytes ?? new byte[0]; }
-        public TextAsset(string text) : this("", Encoding.UTF8.GetBytes(text)) { }
         public byte[] bytes { get; }
         public string text { get { using (var r = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true)) return r.ReadToEnd(); } }
     }

@@ -52,7 +52,6 @@ namespace UnityEngine
             comps.Add(tr);
             Engine.objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
         public Transform transform => tr;
         public GameObject gameObject => this;

@@ -4,19 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     // Holds its state; nothing integrates it. AddForce changes the velocity as one physics step of Unity would.
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public bool isKinematic, useGravity = true, freezeRotation;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            velocity += mode == ForceMode.Force ? force / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-                : mode == ForceMode.Impulse ? force / mass : force;
+            if (!isKinematic) velocity += force * Time.fixedDeltaTime;
         }
         public void Sleep() { velocity = Vector3.zero; }
         public void WakeUp() { }
@@ -32,7 +27,6 @@ namespace UnityEngine
         public GameObject gameObject { get; }
         public Collider collider { get; }
         public Transform transform => gameObject.transform;
-        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
     }
 
     public struct RaycastHit

@@ -11,20 +11,13 @@ static int taskbar_shown = 1;
 static int window_style = 0x10CF0000; /* WS_VISIBLE | WS_OVERLAPPEDWINDOW */
 static int win_x = 0, win_y = 0, win_w = 1280, win_h = 720;
 
-/* Extra exports for the host and tests: the screen size GetSystemMetrics answers, and the kept state
-   (what: 0 taskbar shown, 1 window style, 2 x, 3 y, 4 width, 5 height). */
+/* Extra export for the host: the screen size GetSystemMetrics answers. */
 void stub_set_screen(int w, int h)
 {
     screen_w = w;
     screen_h = h;
     printf("user32: screen is %dx%d\n", w, h);
     fflush(stdout);
-}
-
-int stub_get(int what)
-{
-    int v[] = { taskbar_shown, window_style, win_x, win_y, win_w, win_h };
-    return what >= 0 && what < 6 ? v[what] : 0;
 }
 
 int GetSystemMetrics(int index)
