@@ -41,6 +41,7 @@ public static class Program
         string line;
         while (!Commands.Quit && (line = Console.ReadLine()) != null)
             Commands.Execute(line);
+        Engine.Quit();
         return 0;
     }
 }

@@ -19,7 +19,7 @@ public class AssetsLoader : MonoBehaviour {
 		// The static instance always points at the most recently awakened loader.
 		_instance = gameObject.GetComponent (typeof(AssetsLoader)) as AssetsLoader;
 		instance = _instance;
-		_pathRoot = "jar:file://";//unity android
+		_pathRoot = "file://";//unity android
 	}
 
 	public static AssetsLoader instance {
@@ -43,9 +43,7 @@ public class AssetsLoader : MonoBehaviour {
 	/// 
 	public void load(string path, string name, int version ,int oldVersion,Action<object> loadOverCallback,bool isHard = false)
 	{
-		// The cache file is name + suffix + version, for example "map.assetbundle3". loadBundle
-		// reads this field after its download yields, so it writes under the name from the latest
-		// load call.
+		// The cache file is name + suffix + version, for example "map.assetbundle3".
 		_path = Application.persistentDataPath + "/" + name + suffix;
 		
 		// isHard forces a download even when this version is already cached.
@@ -69,6 +67,8 @@ public class AssetsLoader : MonoBehaviour {
 	IEnumerator loadBundle(string path, string name, int version, int oldVersion, Action<object> loadOverCallback)
 	{
 		print ("thank you");
+		// Its own path: another load call while this download waits must not change where it writes.
+		string _path = Application.persistentDataPath + "/" + name + suffix;
 
 		string url = Main.ServiceUrl + path + name + suffix;
 

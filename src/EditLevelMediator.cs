@@ -107,6 +107,10 @@ public class EditLevelMediator  {
 		_view.levelListPanel.SetActive(true);
 		_view.levelEditPanel.SetActive(false);
 
+		if(isInitModelTile)
+		{
+			return;
+		}
 		InitModelTile();
 		InitLevelList();
 		InitTiles();

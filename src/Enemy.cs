@@ -317,6 +317,7 @@ public class Enemy : MonoBehaviour {
 			}
 			EnemyFactory.instance.AddObjectToPool(_item);
 		}
+		subCubes.Clear();
 		isBuild = false;
 	}
 

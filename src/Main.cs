@@ -389,6 +389,7 @@ public class Main : MonoBehaviour
     {
         _cancelTickInv = false;
         _tickAction = tickAction;
+        CancelInvoke("TickAction");
         Invoke("TickAction", waitTime);
     }
 
@@ -949,6 +950,8 @@ public class Main : MonoBehaviour
         yield return new WaitForEndOfFrame();
         var width = Screen.width;
         var height = Screen.height;
+        if (screenshot != null)
+            Destroy(screenshot);
         screenshot = new Texture2D(width, height, TextureFormat.RGB24, false);
         screenshot.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         screenshot.Apply();

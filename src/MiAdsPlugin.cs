@@ -48,6 +48,6 @@ public class MiAdsPlugin : AndroidBehaviour<MiAdsPlugin>
     {
         AndroidJavaClass javaClasss = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = javaClasss.GetStatic<AndroidJavaObject>("currentActivity");
-        jo.Call("ShowNativeAd", "YOUR_NATIVE_AD_ID");
+        jo.Call("ShowNativeAd", id);
     }
 }

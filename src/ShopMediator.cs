@@ -60,7 +60,7 @@ public class ShopMediator
             role.name = roleInfo.id.ToString();
             role.transform.parent = _view.rolesContainer.transform;
             role.transform.localPosition = new Vector3(_roleOffsetSpace * i, 0, 0);
-            role.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+            role.transform.rotation = Quaternion.identity;
             role.transform.localScale = Vector3.one;
             role.AddComponent<Spin>().enabled = false;
 

@@ -104,7 +104,7 @@ public class ShopView : MonoBehaviour {
     }
 
     private void EffectPlayOver() {
-        Main.instance.playerCube.boxBombEffect.SetActive(false);
+        Main.instance.playerCube.gainGiftEffect.SetActive(false);
     }
 
     private void MoveRolesToNextPosition() {

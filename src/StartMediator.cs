@@ -19,6 +19,7 @@ public class StartMediator {
     public StartMediator(StartView view) {
         _view = view;
         init();
+        ReadClaimGiftTime();
     }
 
 	public void init(){

@@ -56,10 +56,14 @@ public class winMod :MonoBehaviour
         Rect rect = new Rect(left, top, width, height);
         if (GUI.Button(rect, "关闭"))
         {
-            // Restores the taskbar before quitting. This button is the only path here that
-            // restores it.
+            // Restores the taskbar before quitting. OnApplicationQuit restores it on any other way out.
             ShowWindow(FindWindow("Shell_TrayWnd", null), SW_RESTORE);
             Application.Quit();
         }
+    }
+
+    void OnApplicationQuit()
+    {
+        ShowWindow(FindWindow("Shell_TrayWnd", null), SW_RESTORE);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
@@ -65,19 +66,27 @@ public class ComponentTests : GameTest
     public void WinModHidesTaskbarFillsScreenAndCloseRestoresAndQuits()
     {
         // user32 prints to the process's own output, so the host runs as its own program.
-        var start = new ProcessStartInfo("dotnet", "\"" + typeof(Scene).Assembly.Location + "\" --screen 1000x800 --data \"" + dir + "\"")
-        { RedirectStandardInput = true, RedirectStandardOutput = true, StandardInputEncoding = new UTF8Encoding(false) };
-        using var host = Process.Start(start);
-        host.StandardInput.Write("gui 关闭\nprint main\n");
-        host.StandardInput.Close();
-        var lines = host.StandardOutput.ReadToEnd().Split('\n').ToList();
-        host.WaitForExit();
+        List<string> Host(string input)
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(Scene).Assembly.Location + "\" --screen 1000x800 --data \"" + dir + "\"")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, StandardInputEncoding = new UTF8Encoding(false) };
+            using var host = Process.Start(start);
+            host.StandardInput.Write(input);
+            host.StandardInput.Close();
+            var output = host.StandardOutput.ReadToEnd().Split('\n').ToList();
+            host.WaitForExit();
+            return output;
+        }
+        var lines = Host("gui 关闭\nprint main\n");
         string[] want = { "user32: taskbar hidden", "user32: window style 0x1", "user32: window at 0,0 size 1000x800",
             "> gui 关闭", "user32: taskbar shown", "application: quit" };
         var at = want.Select(w => lines.IndexOf(w)).ToArray();
         Assert.DoesNotContain(-1, at);
         Assert.Equal(at.OrderBy(i => i), at);
         Assert.DoesNotContain("> print main", lines);
+        // Any other way out (here the host's quit) shows the taskbar again too.
+        lines = Host("quit\n");
+        Assert.Equal("user32: taskbar shown", lines.Last(l => l.StartsWith("user32: taskbar")));
     }
 
     [Fact]
@@ -87,7 +96,7 @@ public class ComponentTests : GameTest
         Do("call MiAdsPlugin.Initialize", "call MiAdsPlugin.ShowInterstitialAd i1", "call MiAdsPlugin.ShowGameVideoAd g1",
             "call MiAdsPlugin.ShowVideoAd v1", "call MiAdsPlugin.Init", "call MiAdsPlugin.ShowNativeAd n1");
         Assert.Equal(new[] { "android: Call Initialize", "android: Call InterstitialAd i1", "android: Call GameVideoAd g1",
-            "android: Call VideoAd v1", "android: Call Init", "android: Call ShowNativeAd YOUR_NATIVE_AD_ID" },
+            "android: Call VideoAd v1", "android: Call Init", "android: Call ShowNativeAd n1" },
             log.Where(l => l.StartsWith("android:")));
     }
 

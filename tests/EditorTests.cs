@@ -47,6 +47,9 @@ public class EditorTests : GameTest
         Do("tap returnMainButton", "wait 0.1");
         Assert.False(Active("editLevelView"));
         Assert.True(Active("startView/startButton") && Active("player"));
+        Do("tap startView/editLevelButton");   // opened again: the same grid and level list, none added
+        Assert.Equal(200, Find("levelTileContainer").transform.childCount);
+        Assert.Equal(1, Find("levelListTable").transform.childCount);
     }
 
     [Fact]

@@ -149,4 +149,21 @@ public class RunTests : GameTest
         Do("touch player enemyFactory/205/gift(Clone)");
         Assert.Equal(1, main.rolePatCount);
     }
+
+    [Fact]
+    public void EnemyBuiltOnDemandIsRebuiltFromItsOwnCubesOnly()
+    {
+        EnemyManager.isBeforehandBuild = false;
+        try
+        {
+            StartGame();
+            Enemy enemy = EnemyManager.GetEnemyById(101);
+            int cubes = enemy.subCubes.Count;
+            EnemyManager.SetEnemyById(enemy);
+            EnemyManager.GetEnemyById(101);
+            Assert.Equal(cubes, enemy.subCubes.Count);
+            Assert.Equal(cubes, enemy.subCubes.Distinct().Count(c => c.transform.parent == enemy.transform));
+        }
+        finally { EnemyManager.isBeforehandBuild = true; }
+    }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Heyzap;
 using UnityEngine;
@@ -48,5 +49,38 @@ public class StartTests : GameTest
         Assert.Equal("missing", StringUtil.GetText("missing"));
         StringUtil.SetLanguege(SystemLanguage.Greek);
         Assert.Equal("Short", StringUtil.GetText("short"));
+    }
+
+    [Fact]
+    public void AssetsLoaderCachesEachBundleUnderItsNameAndLoadsTheCachedOne()
+    {
+        StartGame();
+        string server = Path.Combine(dir, "server"), old = Main.ServiceUrl;
+        Directory.CreateDirectory(Path.Combine(server, "gameAsset"));
+        File.WriteAllText(Path.Combine(server, "gameAsset", "version.assetbundle"), "v2");
+        File.WriteAllText(Path.Combine(server, "gameAsset", "level.assetbundle"), "l2");
+        Main.ServiceUrl = "file://" + server;
+        try
+        {
+            var got = new List<object>();
+            AssetsLoader.instance.load("/gameAsset/", "version", 2, 1, got.Add, true);
+            AssetsLoader.instance.load("/gameAsset/", "level", 2, 1, got.Add);   // before the first download ends
+            Do("wait 0.1");
+            Assert.Equal("v2", File.ReadAllText(Path.Combine(dir, "version.assetbundle2")));
+            Assert.Equal("l2", File.ReadAllText(Path.Combine(dir, "level.assetbundle2")));
+            File.Delete(Path.Combine(server, "gameAsset", "level.assetbundle"));
+            AssetsLoader.instance.load("/gameAsset/", "level", 2, 1, got.Add);   // cached: read from the local file
+            Do("wait 0.1");
+            Assert.Equal(new object[] { "v2", "l2", "l2" }, got);
+        }
+        finally { Main.ServiceUrl = old; }
+    }
+
+    [Fact]
+    public void TimedGiftClaimTimeIsReadAgainAtStart()
+    {
+        StartGame("claimGiftTime=" + System.DateTime.Now.Ticks);
+        Assert.False(main.startMediator.CanClaimTimeGift());
+        Assert.InRange(main.startMediator.timeGiftCountDown, 1790, 1800);
     }
 }

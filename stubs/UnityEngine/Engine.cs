@@ -59,6 +59,9 @@ namespace UnityEngine
             Physics.gravity = new Vector3(0, -9.81f, 0);
         }
 
+        // The application is quitting: OnApplicationQuit to every active behaviour, as Unity sends it.
+        public static void Quit() { foreach (var b in Behaviours()) if (Live(b)) Call(b, "OnApplicationQuit"); }
+
         public static void Run(float seconds) { int n = (int)Math.Round(seconds * 60); for (int i = 0; i < n; i++) Frame(); }
 
         public static void Frame()

@@ -153,17 +153,16 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 
-    // Reads only local files (file:// or jar:file://); anything else reports an error.
+    // Reads only local files (file://); anything else reports an error.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public string error { get; }
         public byte[] bytes { get; } = new byte[0];
         public WWW(string url)
         {
-            string p = url.StartsWith("jar:") ? url.Substring(4) : url;
-            if (!p.StartsWith("file://")) { error = "Cannot connect to destination host"; return; }
-            try { bytes = File.ReadAllBytes(p.Substring(7)); }
-            catch (Exception) { error = "Couldn't open file " + p.Substring(7); }
+            if (!url.StartsWith("file://")) { error = "Cannot connect to destination host"; return; }
+            try { bytes = File.ReadAllBytes(url.Substring(7)); }
+            catch (Exception) { error = "Couldn't open file " + url.Substring(7); }
         }
         public AssetBundle assetBundle => error == null ? new AssetBundle(bytes) : null;
         public override bool keepWaiting => false;
