@@ -59,7 +59,7 @@ public class CubeController : MonoBehaviour
         GameObject model = Resources.Load("fbx/roles/" + role.modelResoundName) as GameObject;
         if (model == null)
             return;
-        _roleModel = GameObject.Instantiate(model) as GameObject;
+        _roleModel = GameObject.Instantiate(model);
         _roleModel.name = "role";
         _roleModel.transform.parent = transform;
         _roleModel.transform.localPosition = Vector3.zero;

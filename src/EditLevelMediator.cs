@@ -125,7 +125,7 @@ public class EditLevelMediator  {
 		for(int tile_index=0;tile_index<levelList.Count;tile_index++)
 		{
 			LevelVo _vo = levelList[tile_index];
-			GameObject levelButon = Object.Instantiate(_view.levelButonModel) as GameObject;
+			GameObject levelButon = Object.Instantiate(_view.levelButonModel);
 			levelButon.transform.SetParent( _view.levelListTable.transform);
 			levelButon.transform.localPosition = Vector3.zero;
 			levelButon.transform.localScale = Vector3.one;
@@ -167,7 +167,7 @@ public class EditLevelMediator  {
 		{
 			string boxPath = EnemyFactory.instance.boxPath[(int)needInitList[index]];
 			GameObject sourceObject = EnemyFactory.GetObjectSourceBy(boxPath);
-			GameObject source = Object.Instantiate(sourceObject) as GameObject;
+			GameObject source = Object.Instantiate(sourceObject);
 			source.transform.SetParent(_view.tileModel.transform);
 			source.transform.localPosition = Vector3.zero;
 			source.transform.localScale = Vector3.one;
@@ -222,7 +222,7 @@ public class EditLevelMediator  {
 
 			for (int rowIndex = 0; rowIndex < rowCount; rowIndex ++) {
 				
-				GameObject subCubeObject = Object.Instantiate(_view.tileModel) as GameObject;
+				GameObject subCubeObject = Object.Instantiate(_view.tileModel);
 				subCubeObject.SetActive(true);
 				
 				TileVo _vo = subCubeObject.GetComponent<TileVo>();

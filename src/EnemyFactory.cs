@@ -193,7 +193,7 @@ public class EnemyFactory : MonoBehaviour
             }
         }
 
-        GameObject poolObject = GameObject.Instantiate(GetObjectSourceBy(boxPath[(int)type])) as GameObject;
+        GameObject poolObject = GameObject.Instantiate(GetObjectSourceBy(boxPath[(int)type]));
         poolObject.transform.parent = transform;
         PoolObjectVo newVo = new PoolObjectVo();
         newVo.type = type;

@@ -63,7 +63,7 @@ public class LevelProgressCompotent : MonoBehaviour
 			int outX = (int)(totalWidth * val) - totalWidth / 2;
 
 			// 创建一个金币对象
-			GameObject obj = (GameObject)GameObject.Instantiate(coinModel);
+			GameObject obj = GameObject.Instantiate(coinModel);
 			coinObjectList.Add(obj);
 
 			// 显示出来

@@ -75,7 +75,7 @@ public class ShopMediator
             }
 
             //加载解锁状态的角色
-            GameObject unlockState = GameObject.Instantiate(model) as GameObject;
+            GameObject unlockState = GameObject.Instantiate(model);
             unlockState.name = "unlockState";
             unlockState.transform.parent = role.transform;
             unlockState.transform.localPosition = Vector3.zero;
