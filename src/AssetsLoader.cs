@@ -17,7 +17,7 @@ public class AssetsLoader : MonoBehaviour {
 
 	void Awake () {
 		// The static instance always points at the most recently awakened loader.
-		_instance = gameObject.GetComponent (typeof(AssetsLoader)) as AssetsLoader;
+		_instance = gameObject.GetComponent<AssetsLoader>();
 		instance = _instance;
 		_pathRoot = "file://";//unity android
 	}
@@ -165,7 +165,7 @@ public class AssetsLoader : MonoBehaviour {
 		// The path is relative to a Resources folder and has no extension. The callback runs
 		// synchronously, before this method returns.
 		string path = string.Format ("tabel/{0}", name);
-		TextAsset path2 = Resources.Load(path) as TextAsset;
-		loadOverCallback(path2.text);
+		TextAsset asset = Resources.Load(path) as TextAsset;
+		loadOverCallback(asset.text);
 	}
 }

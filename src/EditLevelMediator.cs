@@ -122,14 +122,13 @@ public class EditLevelMediator  {
 		List<LevelVo> levelList = new List<LevelVo>();
 		levelList.Add(levelVo);
 
-		for(int tile_index=0;tile_index<levelList.Count;tile_index++)
+		for(int levelIndex=0;levelIndex<levelList.Count;levelIndex++)
 		{
-			LevelVo _vo = levelList[tile_index];
 			GameObject levelButon = Object.Instantiate(_view.levelButonModel);
 			levelButon.transform.SetParent( _view.levelListTable.transform);
 			levelButon.transform.localPosition = Vector3.zero;
 			levelButon.transform.localScale = Vector3.one;
-			levelButon.name = tile_index.ToString();
+			levelButon.name = levelIndex.ToString();
 			levelButon.SetActive(true);
 
 			UIEventListener.Get(levelButon).onClick +=OnOpenEditPanel;
@@ -222,27 +221,26 @@ public class EditLevelMediator  {
 
 			for (int rowIndex = 0; rowIndex < rowCount; rowIndex ++) {
 				
-				GameObject subCubeObject = Object.Instantiate(_view.tileModel);
-				subCubeObject.SetActive(true);
+				GameObject tile = Object.Instantiate(_view.tileModel);
+				tile.SetActive(true);
 				
-				TileVo _vo = subCubeObject.GetComponent<TileVo>();
+				TileVo _vo = tile.GetComponent<TileVo>();
 				_vo.rowIndex = rowIndex;
 				_vo.columnIndex = columnIndex;
 
 
-				float subCubeHeight = cubeHeight;
 				
 				float x = _view.tileModel.transform.position.x  - cubeWidth/2 + columnIndex * cubeWidth;
-				float y = rowIndex * subCubeHeight;
+				float y = rowIndex * cubeHeight;
 				Vector3 targetLocalPosition = new Vector3(0,y,x);
 				
-				subCubeObject.transform.parent = _view.levelTileContainer.transform;
-				subCubeObject.transform.localPosition = targetLocalPosition;
-				subCubeObject.transform.localScale = Vector3.one;
+				tile.transform.parent = _view.levelTileContainer.transform;
+				tile.transform.localPosition = targetLocalPosition;
+				tile.transform.localScale = Vector3.one;
 
-				if(subCubeObject.GetComponent<Rigidbody>()!=null)
+				if(tile.GetComponent<Rigidbody>()!=null)
 				{
-					subCubeObject.GetComponent<Rigidbody>().isKinematic = true;
+					tile.GetComponent<Rigidbody>().isKinematic = true;
 				}
 			}
 		}

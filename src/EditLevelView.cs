@@ -47,11 +47,11 @@ public class EditLevelView : MonoBehaviour {
 		if(Input.GetMouseButtonDown(0))
 		{
 			_ray = Main.instance.shopView.sceneCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] enemyCollider = Physics.RaycastAll(_ray, 200, 1<< LayerMask.NameToLayer("tiles"));
+			RaycastHit[] hits = Physics.RaycastAll(_ray, 200, 1<< LayerMask.NameToLayer("tiles"));
 
-			foreach (var item in enemyCollider) {
+			foreach (var hit in hits) {
 			
-				TileVo _vo = item.collider.GetComponent<TileVo>();
+				TileVo _vo = hit.collider.GetComponent<TileVo>();
 				selectTile = _vo;
 				_vo.SetTileType(mediator.currentSelectType);
 				break;

@@ -241,12 +241,10 @@ public class Enemy : MonoBehaviour {
 		enemyScoreCollision = transform.FindChild("enemyScoreCollision");
 
 		
-		Transform temp = null;
 		Vector3 _position = Vector3.zero;
 		if(subCubes.Count>0)
 		{
-			temp = subCubes[subCubes.Count-1].transform;
-			_position = temp.localPosition;
+			_position = subCubes[subCubes.Count-1].transform.localPosition;
 		}
 		_position.x+=cubeWidth;
 		_position.y = 3;

@@ -285,10 +285,10 @@ public class Main : MonoBehaviour
                 break;
             case HZ_GAME_OVER_GET_GOLDS:
                 // A video at game over grants 30 gold. A video in the gold shop grants 15.
-                int vidioPalyGetGolds = 30;
-                Umeng.GA.Bonus(vidioPalyGetGolds, Umeng.GA.BonusSource.Source3);
-                mainUIMediator.PlushGold(vidioPalyGetGolds);
-                rewardMediator.ShowAddGoldsTips(vidioPalyGetGolds);
+                int gameOverGolds = 30;
+                Umeng.GA.Bonus(gameOverGolds, Umeng.GA.BonusSource.Source3);
+                mainUIMediator.PlushGold(gameOverGolds);
+                rewardMediator.ShowAddGoldsTips(gameOverGolds);
                 break;
             case HZ_GOLD_SHOP_GET_GOLDS:
                 int goldShopGolds = 15;
@@ -708,8 +708,7 @@ public class Main : MonoBehaviour
     {
         versionLabel.text = string.Format("beta:{0}", version);
         AssetsLoader.instance.ShowLog(obj.ToString());
-        string content = obj.ToString();
-        Debug.Log(content.ToString());
+        Debug.Log(obj.ToString());
     }
 
     //startAnimations

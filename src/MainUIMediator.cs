@@ -41,8 +41,7 @@ public class MainUIMediator
     /// </summary>
     private void Log(string condition, string stackTrace, LogType type)
     {
-        UILabel bugLabel = _view.logLabel;
-        bugLabel.text += condition + stackTrace;
+        _view.logLabel.text += condition + stackTrace;
     }
 	
     public void ShowLog(string text)
@@ -169,7 +168,7 @@ public class MainUIMediator
     /// <summary>
     /// Reports layer 0 of scoreAnimator.
     /// </summary>
-    public AnimatorStateInfo cameraAnimatorState
+    public AnimatorStateInfo scoreAnimatorState
     {
         get { return _view.scoreAnimator.GetCurrentAnimatorStateInfo(0); }
     }

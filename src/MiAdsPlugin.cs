@@ -39,15 +39,15 @@ public class MiAdsPlugin : AndroidBehaviour<MiAdsPlugin>
     /// </summary>
     public static void Init()
     {
-        AndroidJavaClass javaClasss = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = javaClasss.GetStatic<AndroidJavaObject>("currentActivity");
-        jo.Call("Init");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call("Init");
     }
 
     public static void ShowNativeAd(string id)
     {
-        AndroidJavaClass javaClasss = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = javaClasss.GetStatic<AndroidJavaObject>("currentActivity");
-        jo.Call("ShowNativeAd", id);
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        activity.Call("ShowNativeAd", id);
     }
 }

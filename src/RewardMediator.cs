@@ -83,8 +83,7 @@ public class RewardMediator
         _view.rewardGoldsAnimation.animator.Play("state", 0, 0);
         _view.rewardGoldsAnimation.Play();
 
-        var tweenAlpha = _view.addGoldPanel.GetComponent<TweenAlpha>() == null ? false : true;
-        if (tweenAlpha) {
+        if (_view.addGoldPanel.GetComponent<TweenAlpha>() != null) {
             GameObject.Destroy(_view.addGoldPanel.GetComponent<TweenAlpha>());
         }
         
@@ -272,9 +271,9 @@ public class RewardMediator
             _prevClaimTime = System.DateTime.Now.Ticks;
             
         }  else { 
-            string c = PlayerPrefs.GetString("claimGiftTime");
+            string savedTicks = PlayerPrefs.GetString("claimGiftTime");
             // long.Parse throws if the stored text is not a number.
-            _prevClaimTime =  long.Parse(c);
+            _prevClaimTime =  long.Parse(savedTicks);
             CheckClaimGiftTime();
         }
     }

@@ -125,7 +125,7 @@ public class ShopMediator
     public void SetRoleLockStateById(int roleId)
     {
         PlayerModelVo roleInfo = Main.instance.GetRoleInfoById(roleId);
-        Transform role = _view.childCenter.transform.FindChild(roleInfo.id.ToString()); ;
+        Transform role = _view.childCenter.transform.FindChild(roleInfo.id.ToString());
 
         SetRoleLockState(role);
     }
@@ -172,10 +172,10 @@ public class ShopMediator
         ResetPlayOrUnlcokButton();
         playClickSound();
 
-        Transform fastContainer = _view.childCenter.transform;
-        for (int i = 0; i < fastContainer.childCount; i++)
+        Transform rolesContainer = _view.childCenter.transform;
+        for (int i = 0; i < rolesContainer.childCount; i++)
         {
-            GameObject go = fastContainer.GetChild(i).gameObject;
+            GameObject go = rolesContainer.GetChild(i).gameObject;
 
             if (go == _view.childCenter.centerChild)
             {
@@ -311,12 +311,11 @@ public class ShopMediator
             UpdateUnlockRoleNumber();
             SetRoleLockState(role);
 
-            Transform default_role = _view.childCenter.transform.FindChild("8866");
-            default_role.gameObject.SetActive(false);
+            Transform randomUnlockRole = _view.childCenter.transform.FindChild("8866");
+            randomUnlockRole.gameObject.SetActive(false);
 
             resetRoleToGiftPosition(roleId);
             _view.RandomUnlockRoleEffect();
-            PlayerModelVo role_info =  Main.instance.GetRoleInfoById(roleId);
             
             Umeng.GA.Buy(string.Format("购买随机角色:{0}", Main.instance.GetRoleInfoById(roleId).roleName), 1, currentSelectRole.price);
         }
@@ -351,9 +350,9 @@ public class ShopMediator
         int unlockRoleCount = 0;
         for (int i = 0; i < Main.instance.roleModels.Count; i++)
         {
-            PlayerModelVo playerState = Main.instance.roleModels[i];
+            PlayerModelVo roleInfo = Main.instance.roleModels[i];
 
-            if (playerState.isUnlock)
+            if (roleInfo.isUnlock)
             {
                 unlockRoleCount++;
             }

@@ -11,14 +11,14 @@ public class SpringCollider : MonoBehaviour
         {
             return;
         }
-        // Only objects tagged "Player" trigger the spring. They must carry a CubeController, or cc
+        // Only objects tagged "Player" trigger the spring. They must carry a CubeController, or controller
         // is null.
         if (collision.gameObject.tag.CompareTo("Player") == 0)
         {
             animation.Play();
             animation.animator.Play("spring");
-            CubeController cc = collision.gameObject.GetComponent<CubeController>();
-            cc.CollisionSpring(gameObject);
+            CubeController controller = collision.gameObject.GetComponent<CubeController>();
+            controller.CollisionSpring(gameObject);
         }
     }
 

@@ -64,8 +64,7 @@ public class StartMediator {
         get { return _isShowNewRoleTips; }
         set {
             _isShowNewRoleTips = value;
-            int aa = value ? 1 : 0;
-            PlayerPrefs.SetInt("isShowNewRoleTips", aa);
+            PlayerPrefs.SetInt("isShowNewRoleTips", value ? 1 : 0);
         }
     }
 
@@ -102,18 +101,18 @@ public class StartMediator {
         timeGiftCountDown = claimWaiteScondes;
         //领取奖励
 
-        int randomRes = Random.Range(10, 30);
+        int gold = Random.Range(10, 30);
 
-        Main.instance.mainUIMediator.PlushGold(randomRes);
-        Main.instance.rewardMediator.ShowAddGoldsTips(randomRes);
+        Main.instance.mainUIMediator.PlushGold(gold);
+        Main.instance.rewardMediator.ShowAddGoldsTips(gold);
     }
 
     public void WrightClaimGiftTime() {
         // Ticks are local time in 100 ns units. They are stored as a string because PlayerPrefs
         // has no long type.
         _prevClaimTime = System.DateTime.Now.Ticks;
-        string ss = System.DateTime.Now.Ticks.ToString();
-        PlayerPrefs.SetString("claimGiftTime", ss);
+        string now = System.DateTime.Now.Ticks.ToString();
+        PlayerPrefs.SetString("claimGiftTime", now);
     }
 
     private void ReadClaimGiftTime() {
@@ -124,10 +123,10 @@ public class StartMediator {
             _prevClaimTime = System.DateTime.Now.Ticks;
             return;
         }
-        string ss = PlayerPrefs.GetString("claimGiftTime");
+        string savedTicks = PlayerPrefs.GetString("claimGiftTime");
 
         // This throws if the stored value is not a number.
-        _prevClaimTime = long.Parse(ss);
+        _prevClaimTime = long.Parse(savedTicks);
 
         CheckClaimGiftTime();
     }
@@ -192,9 +191,9 @@ public class StartMediator {
                 sceneName = "night";
                 break;
         }
-        string sp = "sounds/8bit/" + sceneName;
+        string path = "sounds/8bit/" + sceneName;
         // The clip is loaded from a Resources folder under sounds/8bit.
-        AudioClip clip = Resources.Load(sp) as AudioClip;
+        AudioClip clip = Resources.Load(path) as AudioClip;
         _view.backgroundMusic.clip = clip;
         UpdateMusicToggle();
     }

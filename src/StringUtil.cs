@@ -10,7 +10,7 @@ public class StringUtil {
     public static SystemLanguage currentLanguage;
 
     public static string currentLanguageText = string.Empty;
-    public static Dictionary<string, Dictionary<string, string>> list = new Dictionary<string, Dictionary<string, string>>();
+    public static Dictionary<string, Dictionary<string, string>> languageTexts = new Dictionary<string, Dictionary<string, string>>();
     private static System.Action<string> callBack;
 
     //初始化语言数据表
@@ -30,7 +30,7 @@ public class StringUtil {
             string item = heads[i];
             // The first header column gets a dict too. Since k = 0 writes everyDatas[0], that dict
             // maps each key to itself.
-            list[item] = new Dictionary<string, string>();
+            languageTexts[item] = new Dictionary<string, string>();
         }
 
         int len = texts.Length;
@@ -42,24 +42,24 @@ public class StringUtil {
                 continue;
             }
             string[] everyDatas = rowDatas.Split(new string[] { "\t" }, StringSplitOptions.None);
-            string cutItem = everyDatas[0];
+            string key = everyDatas[0];
             // A row with more cells than headers throws on heads[k]. A shorter row leaves the
             // missing languages without that key. A repeated key overwrites the earlier row.
             for (int k = 0; k < everyDatas.Length; k++) {
                 string lang = heads[k];
 
-                Dictionary<string, string> dict = list[lang];
+                Dictionary<string, string> dict = languageTexts[lang];
                 string title = everyDatas[k];
-                dict[cutItem] = title;
+                dict[key] = title;
             }
         }
 
     }
     public static string GetText(string key) {
         // An unknown language code throws here. A missing key returns the key itself.
-        Dictionary<string, string> temp = list[currentLanguageText];
-        if (temp.ContainsKey(key)) {
-            return temp[key];
+        Dictionary<string, string> texts = languageTexts[currentLanguageText];
+        if (texts.ContainsKey(key)) {
+            return texts[key];
         }
         return key;
     }
