@@ -604,20 +604,20 @@ public class Main : MonoBehaviour
         switch (type)
         {
             case SCENE_TYPE.DUSK:
-                scenelight.color = new Color(1f, 1f, 1f);
+                scenelight.color = Color.white;
                 AudioManager.instance.PlayBackgroundEffect("normalBg");
                 instance.backgroundMusicEffect.pitch = 0.5f;
                 HideFlashLight();
                 break;
             case SCENE_TYPE.MORNING:
 
-                scenelight.color = new Color(1f, 1f, 1f);
+                scenelight.color = Color.white;
                 AudioManager.instance.PlayBackgroundEffect("normalBg");
                 HideFlashLight();
                 break;
             case SCENE_TYPE.SNOW:
 
-                scenelight.color = new Color(1f, 1f, 1f);
+                scenelight.color = Color.white;
                 AudioManager.instance.PlayBackgroundEffect("normalBg");
                 snowEffect.SetActive(true);
                 HideFlashLight();
@@ -628,7 +628,7 @@ public class Main : MonoBehaviour
                 HideFlashLight();
                 break;
             case SCENE_TYPE.YING:
-                scenelight.color = new Color(1f, 1f, 1f);
+                scenelight.color = Color.white;
                 rainEffect.SetActive(true);
                 AudioManager.instance.PlayBackgroundEffect("rainBg");
                 ActivateFlashLight();

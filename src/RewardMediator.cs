@@ -285,7 +285,7 @@ public class RewardMediator
         // A tick is 100 ns, so 10,000,000 ticks make one second. For example, 30 minutes elapsed
         // gives diffS 1800 and a countdown of 1800 out of 3600. If the device clock moves back,
         // diffS is negative and the countdown exceeds the wait.
-        diffS = (int)((now - _prevClaimTime) / 10000000L);
+        diffS = (int)((now - _prevClaimTime) / TimeSpan.TicksPerSecond);
         if (diffS > claimWaiteScondes)
         {
             timeGiftCountDown = 0;

@@ -190,7 +190,7 @@ public class ShopMediator
             else if (go.transform.localScale.x > 1)
             {
                 go.GetComponent<Spin>().enabled = false;
-                TweenScale.Begin(go, 0.3F, new Vector3(1f, 1f, 1f));
+                TweenScale.Begin(go, 0.3F, Vector3.one);
 
                 TweenPosition.Begin(go, 0.3F, new Vector3(go.transform.localPosition.x, 0f, go.transform.localPosition.z), false);
                 TweenRotation.Begin(go, 0.3F, new Quaternion(0f, 0f, 0f, 0f));
@@ -497,7 +497,7 @@ public class ShopMediator
             {
                 tempRole.GetComponent<Spin>().enabled = false;
 
-                TweenScale.Begin(tempRole.gameObject, 0.3F, new Vector3(1f, 1f, 1f));
+                TweenScale.Begin(tempRole.gameObject, 0.3F, Vector3.one);
                 TweenRotation.Begin(tempRole.gameObject, 0.3F, new Quaternion(0f, 0f, 0f, 0f));
             }
 

@@ -138,7 +138,7 @@ public class StartMediator {
 
         // Ticks / 10000 gives milliseconds, and / 1000 gives seconds. For example, 18,000,000,000
         // ticks become 1800 s.
-        timeStep = (int)((time - _prevClaimTime) / 10000 / 1000);
+        timeStep = (int)((time - _prevClaimTime) / System.TimeSpan.TicksPerMillisecond / 1000);
 
         // At exactly the wait, the else branch also gives 0.
         if (timeStep > claimWaiteScondes) {
