@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class EnemyScoreCollider : MonoBehaviour
 {
-    public EnemyScoreCollider()
-    {
-    }
     void Start()
     {
 
@@ -12,11 +9,11 @@ public class EnemyScoreCollider : MonoBehaviour
 
     void OnTriggerEnter(Collider collision)
     {
-        if (base.gameObject.transform.parent == null)
+        if (gameObject.transform.parent == null)
         {
             return;
         }
-        Enemy enemy = base.gameObject.transform.parent.GetComponent<Enemy>();
+        Enemy enemy = gameObject.transform.parent.GetComponent<Enemy>();
         if (collision.gameObject.tag.CompareTo("Player") == 0)
         {
             CubeController controller = collision.gameObject.GetComponent<CubeController>();

@@ -41,7 +41,6 @@ public class FPSManage : MonoBehaviour {
 		if( _timeLeft <= 0.0 ) { 
 			float fps = _accum /_frames;  
 			fpsFormat =  string.Format("{0:F2}FPS",fps);
-			fpsFormat = (fpsFormat);
 			
 			_timeLeft = _updateInterval;     
 			_accum = 0.0f; 

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class GiftCollider : MonoBehaviour
 {
-    public GiftCollider()
-    {
-    }
     // Use this for initialization
     void Start()
     {
@@ -12,24 +9,24 @@ public class GiftCollider : MonoBehaviour
     }
     void OnTriggerEnter(Collider collision)
     {
-        if (base.gameObject.transform.parent == null)
+        if (gameObject.transform.parent == null)
         {
             return;
         }
         if (collision.gameObject.tag.CompareTo("Player") == 0)
         {
             CubeController controller = collision.gameObject.GetComponent<CubeController>();
-            GiftVo giftVo = base.gameObject.GetComponent<GiftVo>();
+            GiftVo giftVo = gameObject.GetComponent<GiftVo>();
 
-            if (base.transform.parent != null && base.transform.parent.name == "0" && giftVo.type == GiftVo.GIFT_TYPE.ROLE)
+            if (transform.parent != null && transform.parent.name == "0" && giftVo.type == GiftVo.GIFT_TYPE.ROLE)
             {
-                EnemyVo enemyVo = base.transform.parent.GetComponent<Enemy>().enemyVo;
+                EnemyVo enemyVo = transform.parent.GetComponent<Enemy>().enemyVo;
                 giftVo.roleId = enemyVo.giftRoleId;
             }
             giftVo.goldCount = EnemyFactory.instance.levelIndex - 1;
             if (giftVo.goldCount <= 0) { giftVo.goldCount = 1; }
 
-            controller.CollisionGift(base.gameObject, giftVo);
+            controller.CollisionGift(gameObject, giftVo);
         }
     }
 }

@@ -4,12 +4,11 @@ using UnityEngine;
 [Serializable]
 public class GiftVo : MonoBehaviour
 {
-    public GiftVo.GIFT_TYPE type;
+    public GIFT_TYPE type;
     public int roleId;
     public int goldCount;
     public int rolePatCount;
 
-    // Nested Types
     public enum GIFT_TYPE
     {
         GOLD = 1,

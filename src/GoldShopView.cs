@@ -15,9 +15,6 @@ public class GoldShopView : MonoBehaviour {
     public UILabel titleText;
     public UILabel watchVideoText;
     public UILabel moreText;
-    public GoldShopView()
-    {
-    }
     public void init(){
         mediator = new GoldShopMediator(this);
     }

@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class GuideJumpPointCollider : MonoBehaviour
 {
-    public GuideJumpPointCollider()
-    {
-    }
     // Use this for initialization
     void Start()
     {
@@ -14,7 +11,7 @@ public class GuideJumpPointCollider : MonoBehaviour
     }
     void OnTriggerEnter(Collider collision)
     {
-        if (base.gameObject.transform.parent == null)
+        if (gameObject.transform.parent == null)
         {
             return;
         }
