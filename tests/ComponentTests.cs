@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The components no screen uses, as the host's scene holds them (GAPS.md §3).
+// The components no screen uses, as the host's scene holds them.
 public class ComponentTests : GameTest
 {
     static void Near(Vector3 want, Vector3 got) { Assert.True(Vector3.Distance(want, got) < 0.01f, "want " + want + " got " + got); }
